@@ -1,0 +1,1 @@
+public enum GameStates { READY, WAITING, INGAME, GAMEOVER, TAPTOPLAY }

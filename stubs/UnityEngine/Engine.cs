@@ -1,0 +1,111 @@
+// Stand-in for the Unity engine (time, log, prefs, resources, scenes, screen, input, analytics):
+// written for this project from the scripts' calls, not Unity's code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float timeScale = 1;
+		public static float deltaTime => Host.Step * timeScale;
+		public static float time => (float)Engine.time;
+		public static float unscaledTime => Engine.frame * Host.Step;
+		public static int frameCount => Engine.frame;
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			string line = message == null ? "Null" : message.ToString();
+			Host.Log.Add(line);
+			if (Host.Echo) Console.WriteLine(line);
+		}
+	}
+
+	/// <summary>Kept in memory for the run.</summary>
+	public static class PlayerPrefs
+	{
+		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
+		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
+		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
+		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
+		public static void SetInt(string key, int value) { values[key] = value; }
+		public static void SetFloat(string key, float value) { values[key] = value; }
+		public static void SetString(string key, string value) { values[key] = value; }
+		public static bool HasKey(string key) => values.ContainsKey(key);
+		public static void DeleteKey(string key) { values.Remove(key); }
+		public static void DeleteAll() { values.Clear(); }
+		public static void Save() { }
+	}
+
+	/// <summary>Returns what the host registered under a path, null for anything else.</summary>
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		public static Object Load(string path) => assets.TryGetValue(path, out Object o) ? o : null;
+		public static T Load<T>(string path) where T : Object => Load(path) as T;
+	}
+
+	public static class Application
+	{
+		public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
+	}
+
+	public static class Screen
+	{
+		public static int width => 1280;
+		public static int height => 720;
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch
+	{
+		public TouchPhase phase;
+		public Vector2 position;
+	}
+
+	/// <summary>The host's pointer: a tap is a mouse press in one frame and its release in the next.</summary>
+	public static class Input
+	{
+		internal static bool down, up, held;
+		public static Vector3 mousePosition { get; internal set; }
+		public static int touchCount => 0;
+		public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index));
+		public static bool GetMouseButtonDown(int button) => button == 0 && down;
+		public static bool GetMouseButtonUp(int button) => button == 0 && up;
+		public static bool GetMouseButton(int button) => button == 0 && held;
+	}
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		public string name { get; internal set; }
+	}
+
+	/// <summary>Loads at the end of the frame, through the builder the host registered for the name.</summary>
+	public static class SceneManager
+	{
+		public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
+		public static Scene GetActiveScene() => new Scene { name = Engine.sceneName };
+	}
+}
+
+namespace UnityEngine.Analytics
+{
+	/// <summary>Analytics stand-in: writes each event to the log; nothing is sent.</summary>
+	public static class Analytics
+	{
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		{
+			Debug.Log("[analytics] " + customEventName + " " + string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value)));
+		}
+	}
+}
