@@ -90,7 +90,7 @@ namespace UnityEngine
 	{
 		public float duration = 1;
 		public bool loop;
-		[NonSerialized] readonly double born = Engine.time;
+		readonly double born = Engine.time;
 		internal float rate = 10;
 		public bool IsAlive() => loop || Engine.time - born < duration;
 		public EmissionModule emission => new EmissionModule(this);
