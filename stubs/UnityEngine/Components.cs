@@ -10,7 +10,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera over a Screen.width x Screen.height screen.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f);
 		public float aspect => (float)Screen.width / Screen.height;
@@ -53,7 +52,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -78,11 +76,7 @@ namespace UnityEngine
 		public bool GetBool(string name) => Get(name) != 0;
 		public void SetInteger(string name, int value) => Set(name, AnimatorControllerParameterType.Int, value);
 		public int GetInteger(string name) => (int)Get(name);
-		public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
-		public float GetFloat(string name) => Get(name);
 		public void SetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 1);
-		public void ResetTrigger(string name) => Set(name, AnimatorControllerParameterType.Trigger, 0);
-		public bool GetTrigger(string name) => Get(name) != 0;
 	}
 
 	/// <summary>Alive for its duration after it is made, or always when it loops.</summary>
@@ -118,14 +112,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1;
-		public bool isPlaying { get; private set; }
 		public void Play()
 		{
-			isPlaying = clip != null;
 			Debug.Log("[audio] " + (loop ? "music " : "") + (clip != null ? clip.name : "none"));
 		}
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip clip) => Debug.Log("[audio] " + (clip != null ? clip.name : "none"));
 	}
 
@@ -177,10 +168,7 @@ namespace UnityEngine
 		public ContactPoint2D[] contacts { get; internal set; }
 	}
 
-	public class Joint2D : Behaviour
-	{
-		public Rigidbody2D connectedBody;
-	}
+	public class Joint2D : Behaviour { }
 	public class HingeJoint2D : Joint2D { }
 	public class SpringJoint2D : Joint2D { }
 

@@ -105,7 +105,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var found = new List<T>();
@@ -199,7 +198,6 @@ namespace UnityEngine
 			set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value;
 		}
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 		public Transform root => p == null ? this : p.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
@@ -250,7 +248,7 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 offsetMin, offsetMax;
+		public Vector2 offsetMin;
 	}
 
 	public class YieldInstruction { }

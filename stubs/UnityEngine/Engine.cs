@@ -11,8 +11,6 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float deltaTime => Host.Step * timeScale;
 		public static float time => (float)Engine.time;
-		public static float unscaledTime => Engine.frame * Host.Step;
-		public static int frameCount => Engine.frame;
 	}
 
 	public static class Debug
@@ -37,7 +35,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { }
 	}
@@ -71,13 +68,12 @@ namespace UnityEngine
 	/// <summary>The host's pointer: a tap is a mouse press in one frame and its release in the next.</summary>
 	public static class Input
 	{
-		internal static bool down, up, held;
+		internal static bool down, up;
 		public static Vector3 mousePosition { get; internal set; }
 		public static int touchCount => 0;
 		public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index));
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
-		public static bool GetMouseButton(int button) => button == 0 && held;
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
 	}
@@ -20,7 +19,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
 	}
@@ -28,16 +26,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-	public class Graphic : MonoBehaviour
-	{
-		public Color color = Color.white;
-	}
+	public class Graphic : MonoBehaviour { }
 
 	public class Text : Graphic
 	{
 		public string text = "";
 		public TextAnchor alignment;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
