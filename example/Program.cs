@@ -6,13 +6,15 @@ using Soomla.Store;
 using Soomla.Store.ValmeraAssets;
 
 /// <summary>
-/// The start: loads the menu, then reads one command a line from standard input and drives the
-/// engine loop and input with it. What the game logs is printed as it happens.
+/// The start: loads the first scene, as Unity loads its build's first, and the menu; then reads one
+/// command a line from standard input and drives the engine loop and input with it. What the game
+/// logs is printed as it happens.
 /// </summary>
 public static class Program {
 	public static void Main () {
 		Host.Echo = true;
 		Scenes.Register ();
+		Host.LoadScene ("FirstScene");
 		Host.LoadScene ("MenuScene");
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
@@ -27,6 +29,8 @@ public static class Program {
 				Console.WriteLine ("error: " + line + ": " + e.Message);
 			}
 		}
+		// The input's end quits the game, and Unity saves PlayerPrefs on quit.
+		PlayerPrefs.Save ();
 	}
 
 	static void Run (string cmd, string arg) {

@@ -14,6 +14,7 @@ public static class Scenes {
 
 	public static void Register () {
 		Physics2D.IgnoreLayerCollision (8, 9);
+		Host.RegisterScene ("FirstScene", First);
 		Host.RegisterScene ("MenuScene", Menu);
 		for (int i = 1; i <= 17; i++) {
 			Host.RegisterScene ("GameLevel" + i, Level);
@@ -88,12 +89,16 @@ public static class Scenes {
 	}
 
 	// ---- scenes
-	static void Menu () {
+	// The build's first scene, loaded once a launch: first-run values and the objects kept across scenes.
+	static void First () {
 		Obj ("FirstSetup").AddComponent<FirstSetup> ();
 		Obj ("InstallSoomla").AddComponent<InstallSoomla> ();
 		SoundController sound = Obj ("SoundController").AddComponent<SoundController> ();
 		sound.sounds = Array.ConvertAll ((soundsGame[])Enum.GetValues (typeof(soundsGame)), s => new AudioClip (s.ToString ()));
 		sound.inGameMusic = new AudioClip ("inGameMusic");
+	}
+
+	static void Menu () {
 		Obj ("GoogleAnalytics").AddComponent<GoogleAnalytics> ();
 		Cam (0, 0);
 		GameObject canvas = Ui ("Canvas");
@@ -162,8 +167,13 @@ public static class Scenes {
 		Txt ("GoalText", result, "GOAL!");
 		Txt ("MissText", result, "MISS");
 
-		LevelCanvas ();
-		Obj ("GameController").AddComponent<GameController> ();
+		GameObject canvas = LevelCanvas ();
+		GameController game = Obj ("GameController").AddComponent<GameController> ();
+		// The buttons' persistent listeners, as the scene file would keep them.
+		Btn ("Menu", canvas.transform.Find ("GameOver/WoodPalate").gameObject).onClick.AddListener (game.Retry);
+		canvas.transform.Find ("Continue/WoodPalate/Close").GetComponent<Button> ().onClick.AddListener (() => {
+			((PlayerBehaviour)UnityEngine.Object.FindObjectOfType (typeof(PlayerBehaviour))).CloseLifeBox ();
+		});
 	}
 
 	static GameObject Enemy (string name, float x) {
@@ -180,7 +190,7 @@ public static class Scenes {
 		return e;
 	}
 
-	static void LevelCanvas () {
+	static GameObject LevelCanvas () {
 		GameObject canvas = Ui ("Canvas");
 		GameObject inGame = Ui ("InGame", canvas);
 		Img ("ButtonControlPlayer", inGame).gameObject.AddComponent<EventTrigger> ();
@@ -206,10 +216,12 @@ public static class Scenes {
 		Txt ("LifeCost", wood);
 		Btn ("Yes", wood);
 		Btn ("End", wood);
+		Btn ("Close", wood);
 
 		GameObject ready = Ui ("Ready", canvas);
 		ready.AddComponent<MoreLife> ().moreHPType = MoreLife.MoreHPType.isMoreHP;
 		Txt ("HPCost", Btn ("Yes", Ui ("Group", ready)).gameObject);
+		return canvas;
 	}
 
 	static void Store () {
@@ -299,6 +311,7 @@ public static class Scenes {
 		GameObject icon = Ui ("Icon", price);
 		Img ("Currency", icon);
 		Img ("Gem", icon);
+		Btn ("Close", box).onClick.AddListener (Sole.GlobalCanvas.CloseBox);
 		Host.RegisterAsset ("Prefaps/DetailItemPopUp", popup);
 
 		for (int i = 0; i < 3; i++) {

@@ -53,8 +53,8 @@ public class Ball : MonoBehaviour {
 		if (!isTapped) {
 			rigi.velocity = StartDirection.transform.right * speed;
 			isCollised = false;
-			// Passing the goal's x position without a tap counts as a miss.
-			if (transform.position.x > Goal.transform.position.x) {
+			// Passing the goal's x position without a tap counts as a miss, once, unless it scored.
+			if (!isFinishGoalGame && transform.position.x > Goal.transform.position.x) {
 				EndGoalGame ("miss");
 			}
 		} else {

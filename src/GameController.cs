@@ -236,6 +236,7 @@ public class GameController : MonoBehaviour
         else if (SceneManager.GetActiveScene().name == "GameLevel17")
         {
             Debug.Log("GameLevel17 - finish Game");
+            Score = ScoreLastLevel;
             GoToGameOver();
             StartCoroutine(FinishGame());
 

@@ -6,16 +6,20 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from a clean engine with the start's scenes and assets registered, and drives
-/// the game as the start does: scenes, frames, presses, clicks and taps.
+/// Each test starts from a clean engine with the start's scenes and assets registered and its first
+/// scene loaded, and drives the game as the start does: scenes, frames, presses, clicks and taps.
 /// </summary>
 public abstract class GameTest
 {
-	protected GameTest()
+	protected GameTest() => Launch();
+
+	/// <summary>A new launch as the start makes it: the saved game in memory, or read from saveFolder.</summary>
+	protected static void Launch(string saveFolder = null)
 	{
-		Host.Reset();
+		Host.Reset(saveFolder);
 		Host.Echo = false;
 		Scenes.Register();
+		Host.LoadScene("FirstScene");
 	}
 
 	protected static GameObject Find(string path)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Soomla;
 using Soomla.Store;
@@ -27,7 +28,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Start_sets_first_run_values_starts_store_and_signs_in_once()
+	public void StartSetsFirstRunValuesStartsStoreAndSignsInOnce()
 	{
 		Host.LoadScene("MenuScene");
 		Assert.Equal("Character0", PlayerPrefs.GetString("SelectedCharacter"));
@@ -43,7 +44,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Menu_plays_music_and_banner_shows_gift_skin_and_label_and_starts_level_one()
+	public void MenuPlaysMusicAndBannerShowsGiftSkinAndLabelAndStartsLevelOne()
 	{
 		Host.LoadScene("MenuScene");
 		Assert.True(Logged("[audio] music music"));
@@ -60,22 +61,47 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Interstitial_shows_only_when_session_deaths_match_the_list()
+	public void SavedGameLastsToTheNextLaunchAndAFreshFolderStartsEmpty()
 	{
-		Host.LoadScene("MenuScene");
-		Assert.False(Logged("[ads] interstitial"));
-		foreach (var (deaths, shows) in new[] { (3, true), (4, false), (15, true) })
+		string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		try
 		{
-			int before = Count("[ads] interstitial");
-			PlayerPrefs.SetInt("DEADCOUNTSESSION", deaths);
-			new GameObject("m").AddComponent<MenuScreen>().FreeGift = new GameObject("g");
-			Host.RunFrames(1);
-			Assert.Equal(shows ? before + 1 : before, Count("[ads] interstitial"));
+			Launch(Path.Combine(root, "a"));
+			StoreInventory.GiveItem(ValmeraStoreAssets.GOLD_ID, 58);
+			PlayerPrefs.SetString("SelectedBall", "Ball1");
+			PlayerPrefs.Save();
+			Launch(Path.Combine(root, "a"));
+			Assert.Equal(58, Gold);
+			Assert.Equal("Ball1", PlayerPrefs.GetString("SelectedBall"));
+			Assert.Equal("1", KeyValueStorage.GetValue("FIRSTLOGIN"));
+			Assert.False(Logged("onLoginStarted"));
+			Launch(Path.Combine(root, "b"));
+			Assert.Equal(0, Gold);
+			Assert.Equal("Ball0", PlayerPrefs.GetString("SelectedBall"));
+			Assert.True(Logged("onLoginStarted"));
+		}
+		finally
+		{
+			Directory.Delete(root, true);
 		}
 	}
 
 	[Fact]
-	public void First_level_resets_run_counts_down_behind_guide_and_toasts_hp_price()
+	public void InterstitialShowsOnTheMenuAfterTheThirdGameOverOfTheSession()
+	{
+		for (int deaths = 1; deaths <= 3; deaths++)
+		{
+			PlayFirstLevel();
+			RunUntil(() => Shown("Canvas/GameOver"), 600);
+			Click("GameOver/WoodPalate/Menu");
+			Host.RunFrames(2);
+			Assert.Equal("MenuScene", Host.SceneName);
+			Assert.Equal(deaths == 3, Logged("[ads] interstitial"));
+		}
+	}
+
+	[Fact]
+	public void FirstLevelResetsRunCountsDownBehindGuideAndToastsHpPrice()
 	{
 		Host.LoadScene("MenuScene");
 		PlayerPrefs.SetInt("PLAYERHP", 9);
@@ -108,7 +134,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Later_level_caps_hp_carries_score_and_starts_at_once()
+	public void LaterLevelCapsHpCarriesScoreAndStartsAtOnce()
 	{
 		Host.LoadScene("MenuScene");
 		PlayerPrefs.SetInt("PLAYERHP", 7);
@@ -124,18 +150,20 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Level_17_ends_the_game_with_its_message_and_the_game_over_panel()
+	public void Level17EndsTheGameWithItsMessageAndTheCarriedScore()
 	{
 		Host.LoadScene("MenuScene");
+		KeyValueStorage.SetValue("THANGSCORELASTLEVEL", "160");
 		Host.LoadScene("GameLevel17");
 		Assert.Equal(GameStates.GAMEOVER, State);
 		Host.RunSeconds(1.1f);
 		Assert.StartsWith("Unbelievable !!!", Text("GlobalCanvas/MessageBox/Text"));
-		Assert.True(Shown("Canvas/GameOver"));
+		Assert.Equal("160m", Text("Canvas/GameOver/WoodPalate/FinalScore"));
+		Assert.Equal("160m", Text("Canvas/GameOver/WoodPalate/BestScore"));
 	}
 
 	[Fact]
-	public void Running_shows_the_distance_and_combos_raise_the_speed()
+	public void RunningShowsTheDistanceAndCombosRaiseTheSpeed()
 	{
 		PlayFirstLevel();
 		ScrollingScript run = Player.GetComponent<ScrollingScript>();
@@ -153,7 +181,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Press_jumps_release_cuts_press_in_air_slides_and_landing_resets()
+	public void PressJumpsReleaseCutsPressInAirSlidesAndLandingResets()
 	{
 		PlayFirstLevel();
 		Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
@@ -180,7 +208,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void An_enemy_costs_hp_with_safe_mode_and_dies_from_the_hit()
+	public void AnEnemyCostsHpWithSafeModeAndDiesFromTheHit()
 	{
 		PlayFirstLevel();
 		GameObject enemy = Find("Enemy");
@@ -197,7 +225,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Passing_an_enemy_alive_counts_a_combo_and_touching_one_resets_it()
+	public void PassingAnEnemyAliveCountsAComboAndTouchingOneResetsIt()
 	{
 		PlayFirstLevel();
 		Place(Player.gameObject, 20);
@@ -211,7 +239,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Hit_enemies_explode_or_are_pushed_back_and_leave_smoke_where_they_land()
+	public void HitEnemiesExplodeOrArePushedBackAndLeaveSmokeWhereTheyLand()
 	{
 		PlayFirstLevel();
 		Place(Find("EnemyBomb"), Player.transform.position.x + 1);
@@ -231,7 +259,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Enemies_wake_near_the_player_vanish_behind_and_autodrop_drops_its_rock_in_view()
+	public void EnemiesWakeNearThePlayerVanishBehindAndAutodropDropsItsRockInView()
 	{
 		PlayFirstLevel();
 		GameObject enemy = Find("Enemy");
@@ -254,7 +282,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void The_boy_lets_his_spring_go_on_touching_the_player_and_dies_when_a_dead_enemy_hits_him()
+	public void TheBoyLetsHisSpringGoOnTouchingThePlayerAndDiesWhenADeadEnemyHitsHim()
 	{
 		PlayFirstLevel();
 		GameObject pushed = Find("EnemyPushed"), part = Child("Enemy_Boy", "SpringsPoint/SpringPart");
@@ -279,7 +307,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void At_zero_hp_the_player_dies_and_continue_yes_buys_a_life()
+	public void AtZeroHpThePlayerDiesAndContinueYesBuysALife()
 	{
 		DieAtFirstEnemy(10);
 		Assert.Equal(GameStates.WAITING, State);
@@ -296,18 +324,23 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void Continue_end_goes_to_game_over()
+	public void ContinueEndOrCloseGoesToGameOver()
 	{
-		DieAtFirstEnemy(10);
-		Click("Continue/WoodPalate/End");
-		Assert.Equal(GameStates.GAMEOVER, State);
-		Assert.Equal(10, Gold);
-		Host.RunSeconds(1.1f);
-		Assert.True(Shown("Canvas/GameOver"));
+		foreach (string button in new[] { "End", "Close" })
+		{
+			Launch();
+			DieAtFirstEnemy(10);
+			Click("Continue/WoodPalate/" + button);
+			Assert.Equal(GameStates.GAMEOVER, State);
+			Assert.Equal(10, Gold);
+			Host.RunSeconds(1.1f);
+			Assert.True(Shown("Canvas/GameOver"));
+		}
+		Assert.False(Shown("Canvas/Continue"));
 	}
 
 	[Fact]
-	public void Short_of_gold_a_toast_and_game_over()
+	public void ShortOfGoldAToastAndGameOver()
 	{
 		DieAtFirstEnemy(6);
 		Assert.Equal("Seems you don't enough 7 gold to buy more life", Text("GlobalCanvas/Toast"));
@@ -318,7 +351,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void A_run_offers_one_life_only()
+	public void ARunOffersOneLifeOnly()
 	{
 		DieAtFirstEnemy(20);
 		Click("Continue/WoodPalate/Yes");
@@ -330,7 +363,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void The_ready_box_buys_one_hp()
+	public void TheReadyBoxBuysOneHp()
 	{
 		Host.LoadScene("MenuScene");
 		StoreInventory.GiveItem(ValmeraStoreAssets.GOLD_ID, 8);
@@ -355,7 +388,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void A_tapped_shot_scores_pays_gold_and_the_next_level_carries_the_score()
+	public void ATappedShotScoresPaysGoldAndTheNextLevelCarriesTheScore()
 	{
 		PlayFirstLevel();
 		Assert.InRange(Find("GoalGroup").transform.position.x, 105, 120);
@@ -376,25 +409,32 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void An_untapped_shot_misses_pays_nothing_and_the_next_level_loads()
+	public void AnUntappedShotEndsOnceAsAMissOrAGoalAndTheNextLevelLoads()
 	{
-		PlayFirstLevel();
-		int gold = Gold;
-		Kick();
-		RunUntil(() => Shown("GoalResult"), 400);
-		Assert.True(Shown("GoalResult/MissText"));
-		Assert.False(Shown("GoalResult/GoalText"));
-		RunUntil(() => Host.SceneName == "GameLevel2", 200);
-		Assert.Equal(gold, Gold);
+		foreach (bool scores in new[] { false, true })
+		{
+			Launch();
+			PlayFirstLevel();
+			int gold = Gold;
+			Kick();
+			Transform ball = One<Ball>().transform;
+			if (scores) ball.position = Find("ScoreField").transform.position;
+			RunUntil(() => ball.position.x > Find("GoalGroup").transform.position.x + 1, 400);
+			Assert.Equal(scores, Shown("GoalResult/GoalText"));
+			Assert.Equal(!scores, Shown("GoalResult/MissText"));
+			RunUntil(() => Host.SceneName == "GameLevel2", 200);
+			Assert.Equal(scores ? 1 : 0, Count("[audio] goal"));
+			Assert.Equal(scores ? 0 : 1, Count("[audio] miss"));
+			Assert.Equal(scores, Gold > gold);
+		}
 	}
 
 	[Fact]
-	public void A_goal_may_bring_a_heart_only_below_3_hp()
+	public void AGoalMayBringAHeartOnlyBelow3Hp()
 	{
 		foreach (int hp in new[] { 2, 3 })
 		{
-			Host.Reset();
-			Scenes.Register();
+			Launch();
 			PlayFirstLevel();
 			Health.setupHP(hp);
 			Random.InitState(0); // this seed's heart draw is above 3

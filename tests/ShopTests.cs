@@ -23,12 +23,13 @@ public class ShopTests : GameTest
 		Host.LoadScene("store");
 	}
 
+	const string Popup = "CanvasShop/DetailItemPopUp(Clone)/Box/";
+
 	// Opens the row's detail box and presses its Buy button.
 	static void Buy(string id)
 	{
 		Click("CanvasShop/Item" + id);
-		Transform shop = Find("CanvasShop").transform;
-		Host.Click(shop.GetChild(shop.childCount - 1).Find("Box/BuyBtn").gameObject);
+		Click(Popup + "BuyBtn");
 	}
 
 	static string[] Picks(string kind, int n) => Enumerable.Range(0, n).Select(i => Sprite("CanvasShop/Select" + kind + i)).ToArray();
@@ -105,12 +106,11 @@ public class ShopTests : GameTest
 		Assert.False(Active("CanvasShop/ItemCharacter1/Price/Icon"));
 
 		Click("CanvasShop/ItemBall1");
-		const string box = "CanvasShop/DetailItemPopUp(Clone)/Box/";
-		Assert.Equal("Big Ball", Text(box + "Info/Name"));
-		Assert.Equal("A bigger ball", Text(box + "Info/Des"));
-		Assert.Equal("50", Text(box + "Price/Text"));
-		Assert.Equal("Ball1", Sprite(box + "Avatar"));
-		Click(box + "BuyBtn");
+		Assert.Equal("Big Ball", Text(Popup + "Info/Name"));
+		Assert.Equal("A bigger ball", Text(Popup + "Info/Des"));
+		Assert.Equal("50", Text(Popup + "Price/Text"));
+		Assert.Equal("Ball1", Sprite(Popup + "Avatar"));
+		Click(Popup + "BuyBtn");
 		Assert.Equal(10, Balance(Gold));
 		Assert.Equal(1, Balance("Ball1"));
 		Assert.True(Shown("You have bought [Big Ball] successfully!"));
@@ -125,9 +125,12 @@ public class ShopTests : GameTest
 		Buy("Ball1");
 		Assert.True(Shown("You dont' have enough Gold"));
 		Assert.Equal(0, Balance("Ball1"));
+		Click(Popup + "Close");
+		Assert.False(Active("CanvasShop/DetailItemPopUp(Clone)"));
 		Buy("gold_pack_100");
 		Assert.True(Shown("You dont' have enough Gem"));
 		Assert.Equal(0, Balance(Gold));
+		Click(Popup + "Close");
 		StoreInventory.GiveItem(Gold, 300);
 		Buy("Character2");
 		Assert.True(Shown("You need to buy [Striker] first"));

@@ -1,6 +1,7 @@
 // Stand-in for the Soomla store: catalog, balances, purchases and store events. Written from its callers, not Soomla's code.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Soomla.Store {
 	// The catalog the game hands to SoomlaStore.Initialize.
@@ -34,8 +35,12 @@ namespace Soomla.Store {
 		}
 	}
 
+	// The balances are written through to the save folder on each change, read back on first use in a launch.
 	public static class StoreInventory {
-		internal static Dictionary<string, int> balances = new Dictionary<string, int>();
+		static Dictionary<string, int> loaded;
+		static Dictionary<string, int> balances { get { return loaded ?? (loaded = SaveFolder.Read<int>("balances.json")); } }
+
+		internal static void Unload() { loaded = null; }
 
 		public static int GetItemBalance(string itemId) {
 			StoreInfo.GetItemByItemId(itemId);
@@ -77,6 +82,7 @@ namespace Soomla.Store {
 			int balance = old + amount;
 			if (item is LifetimeVG && balance > 1) balance = 1;
 			balances[item.ID] = balance;
+			SaveFolder.Write("balances.json", balances);
 			if (item is VirtualGood) StoreEvents.OnGoodBalanceChanged((VirtualGood)item, balance, balance - old);
 		}
 	}

@@ -2,7 +2,10 @@
 // written for this project from the scripts' calls, not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -23,10 +26,15 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Kept in memory for the run.</summary>
+	/// <summary>Read back from the save folder on first use in a launch; written there on Save and when the start quits.</summary>
 	public static class PlayerPrefs
 	{
-		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		const string FileName = "PlayerPrefs.json";
+		static Dictionary<string, object> loaded;
+		// The file keeps each value as text behind its kind: "i:", "f:" or "s:".
+		static Dictionary<string, object> values => loaded ??= SaveFolder.Read<string>(FileName).ToDictionary(p => p.Key, p => Parse(p.Value));
+		static object Parse(string v) => v[0] == 'i' ? int.Parse(v.Substring(2), CultureInfo.InvariantCulture)
+			: v[0] == 'f' ? float.Parse(v.Substring(2), CultureInfo.InvariantCulture) : (object)v.Substring(2);
 		static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
@@ -35,8 +43,32 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
+		public static void Save() => SaveFolder.Write(FileName, values.ToDictionary(p => p.Key,
+			p => (p.Value is int ? "i:" : p.Value is float ? "f:" : "s:") + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+		internal static void Unload() { loaded = null; }
+	}
+
+	/// <summary>
+	/// Where the saved game lasts from one launch to the next, as a phone keeps an app's data: the
+	/// folder named by FOOTBALL_RUNNER_SAVE, else ~/.football-runner. Null keeps it in memory only.
+	/// </summary>
+	internal static class SaveFolder
+	{
+		internal static string path = Environment.GetEnvironmentVariable("FOOTBALL_RUNNER_SAVE")
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".football-runner");
+
+		internal static Dictionary<string, T> Read<T>(string file)
+		{
+			string f = path == null ? null : Path.Combine(path, file);
+			return f != null && System.IO.File.Exists(f) ? JsonSerializer.Deserialize<Dictionary<string, T>>(System.IO.File.ReadAllText(f)) : new Dictionary<string, T>();
+		}
+
+		internal static void Write<T>(string file, Dictionary<string, T> values)
+		{
+			if (path == null) return;
+			Directory.CreateDirectory(path);
+			System.IO.File.WriteAllText(Path.Combine(path, file), JsonSerializer.Serialize(values));
+		}
 	}
 
 	/// <summary>Returns what the host registered under a path, null for anything else.</summary>

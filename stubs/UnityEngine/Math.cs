@@ -137,7 +137,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(0);
+		// Seeded from the clock at start, as Unity does: each launch draws other numbers.
+		static System.Random rng = new System.Random((int)DateTime.Now.Ticks);
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static float value => (float)rng.NextDouble();
 		/// <summary>The max is left out.</summary>

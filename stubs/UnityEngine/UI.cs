@@ -9,10 +9,18 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		readonly List<UnityAction> listeners = new List<UnityAction>();
+		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
 		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+
+		// An instance of a prefab keeps the listeners its file set.
+		internal UnityEvent Copy()
+		{
+			var copy = (UnityEvent)MemberwiseClone();
+			copy.listeners = new List<UnityAction>(listeners);
+			return copy;
+		}
 	}
 
 	public class UnityEvent<T0>
