@@ -43,8 +43,7 @@ public class ItemSelect : MonoBehaviour {
 			Btn.GetComponent<Button> ().onClick.AddListener (delegate {
 				SelectThisItem ();
 			});
-			// A ball's lock depends only on defaultItem, not on its balance, unlike a character's.
-			if (defaultItem) {
+			if (StoreInventory.GetItemBalance (IDNumber) > 0 || defaultItem) {
 				Lock.SetActive (false);
 			} else {
 				Lock.SetActive (true);

@@ -13,6 +13,7 @@ public class Pause : MonoBehaviour {
     public Sprite defaultResumeImage;
     public Sprite touchDownResumeImage;
     bool isPause = false;
+    bool pausedOnPress;
     float rightBorder;
 
     float topBorder;
@@ -53,6 +54,7 @@ public class Pause : MonoBehaviour {
                 {
                     gameObject.GetComponent<SpriteRenderer>().sprite = touchDownPauseImage;
                     TogglePauseGame();
+                    pausedOnPress = true;
                 }
                 else
                 {
@@ -86,12 +88,12 @@ public class Pause : MonoBehaviour {
              }
             else
             {
-                // A release away from the button only restores the idle sprite and does not change
-                // the state.
+                // A release away from the button restores the idle sprite and does not change the
+                // state: a pause made by the press is undone.
                 if (isPause == false)
                 {
                     gameObject.GetComponent<SpriteRenderer>().sprite = defaultPauseImage;
-                    
+                    if (pausedOnPress) TogglePauseGame();
                 }
                 else
                 {
@@ -99,6 +101,7 @@ public class Pause : MonoBehaviour {
                 }
 
               }
+            pausedOnPress = false;
         }
     }
   

@@ -180,6 +180,7 @@ public class ShopTests : GameTest
 		Assert.True(Active("CanvasShop/SelectCharacter2/Lock"));
 		Assert.False(Active("CanvasShop/SelectBall0/Lock"));
 		Assert.True(Active("CanvasShop/SelectBall2/Lock"));
+		Assert.False(Active("CanvasShop/SelectBall3/Lock"));
 		Assert.Equal(new[] { "Character0_on", "Character1_off", "Character2_off" }, Picks("Character", 3));
 
 		Click("CanvasShop/SelectCharacter1");
@@ -285,6 +286,10 @@ public class ShopTests : GameTest
 		Assert.Equal(0, Time.timeScale);
 		Host.Tap(pause.x, pause.y);
 		Assert.Equal(1, Time.timeScale);
+		Host.Drag(pause.x, pause.y, 100, 100);
+		Assert.Equal(1, Time.timeScale);
+		Host.Tap(pause.x, pause.y);
+		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]
