@@ -125,9 +125,9 @@ public class Ball : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D collider)
 	{
 		if (collider.gameObject.tag == "ScoreField") {
-			// isScored keeps a second trigger from paying the goal twice, and isFinishGoalGame a miss
-			// already reported from turning into a goal.
-			if (!isScored && !isFinishGoalGame) {
+			// isFinishGoalGame, set with every result, keeps a second trigger from paying the goal
+			// twice and a miss already reported from turning into a goal.
+			if (!isFinishGoalGame) {
 				cameraController.Shake (0.07f, 0.001f);
 				isScored = true;
 				isFinishGoalGame = true;
