@@ -27,12 +27,12 @@ public class AutoChangeItem : MonoBehaviour {
 			// used.
 			if (StoreInventory.GetItemBalance (currentBall) > -1) {			
 				// The path is "Avatar/" + id + "Pack", so "Ball2" loads "Avatar/Ball2Pack".
-				Sprite currentBallImage = Resources.Load<Sprite> ("Avatar/" + currentBall + "Pack") as Sprite;
+				Sprite currentBallImage = Resources.Load<Sprite> ("Avatar/" + currentBall + "Pack");
 				GameObject desObject = gameObject;
 				gameObject.GetComponent<SpriteRenderer> ().sprite = currentBallImage;
 				Debug.Log ("currentBallImage.GetComponent<SpriteRenderer> ().sprite" + desObject.GetComponent<SpriteRenderer> ().sprite);
 			} else {
-				Sprite currentBallImage = Resources.Load<Sprite> ("Avatar/Ball0Pack") as Sprite;
+				Sprite currentBallImage = Resources.Load<Sprite> ("Avatar/Ball0Pack");
 				GameObject desObject = gameObject;
 				desObject.GetComponent<SpriteRenderer> ().sprite = currentBallImage;
 			}

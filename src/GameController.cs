@@ -100,7 +100,7 @@ public class GameController : MonoBehaviour
             if (playerBehaviour.transform.position.x < 0)//Fix lỗi Score = 0 (k dc âm) hihi :P
             { Score = ScoreLastLevel; }
 
-            Score = (float)Math.Round((double)Score, 2); // Làm tròn đến độ chính xác thớ 2
+            Score = (float)Math.Round(Score, 2); // Làm tròn đến độ chính xác thớ 2
 
         }
     }

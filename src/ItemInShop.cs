@@ -141,7 +141,7 @@ public class ItemInShop : MonoBehaviour {
 	private void DetailBoxShow(){
 		GameObject iconItemDetail = (GameObject)Resources.Load("Prefaps/DetailItemPopUp");
 		GameObject Profile = GameObject.Find ("CanvasShop");
-		GameObject newDetailBox = (GameObject)GameObject.Instantiate(iconItemDetail, iconItemDetail.transform.position, iconItemDetail.transform.rotation);
+		GameObject newDetailBox = GameObject.Instantiate(iconItemDetail, iconItemDetail.transform.position, iconItemDetail.transform.rotation);
 		newDetailBox.transform.SetParent(Profile.transform, false);
 
 		newDetailBox.transform.Find("Box/BuyBtn").GetComponent<Button>().onClick.AddListener(delegate {

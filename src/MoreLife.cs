@@ -28,7 +28,7 @@ public class MoreLife : MonoBehaviour {
             // throws here.
             VirtualGood realVirtualItem = (VirtualGood)StoreInfo.GetItemByItemId("MoreLife");
 			PurchaseWithVirtualItem purchaseType = (PurchaseWithVirtualItem)realVirtualItem.PurchaseType;
-			int moreLifeCost = (purchaseType).Amount;
+			int moreLifeCost = purchaseType.Amount;
 
 			transform.Find("WoodPalate/LifeCost").GetComponent<Text>().text=moreLifeCost.ToString();
 
@@ -49,7 +49,7 @@ public class MoreLife : MonoBehaviour {
 		}else if(moreHPType == MoreHPType.isMoreHP){
             VirtualGood realVirtualItem = (VirtualGood)StoreInfo.GetItemByItemId("MoreHP");
 			PurchaseWithVirtualItem purchaseType = (PurchaseWithVirtualItem)realVirtualItem.PurchaseType;
-			int moreHPCost = (purchaseType).Amount;
+			int moreHPCost = purchaseType.Amount;
 
 			transform.Find("Group/Yes/HPCost").GetComponent<Text>().text=moreHPCost.ToString();
 			Button noBtn = transform.Find("Group/Yes").GetComponent<Button>();

@@ -78,7 +78,7 @@ public class PlayerBehaviour : MonoBehaviour
 		
 		// Smoke trail that follows the player. Its emission rate is switched between 0 and 3 by
 		// the jump code.
-		KhoiParticleObject = (GameObject)Instantiate(KhoiParticle, gameObject.transform.position, gameObject.transform.rotation);
+		KhoiParticleObject = Instantiate(KhoiParticle, gameObject.transform.position, gameObject.transform.rotation);
 		KhoiParticleObject.GetComponent<FollowThisObject>().FollowObject= gameObject;
 		KhoiParticleSystem = KhoiParticleObject.GetComponent<ParticleSystem>();
 		KhoiEmissionModule = KhoiParticleSystem.emission;
@@ -179,7 +179,7 @@ public class PlayerBehaviour : MonoBehaviour
 		
 		VirtualGood realVirtualItem = (VirtualGood)StoreInfo.GetItemByItemId ("MoreLife");
 		PurchaseWithVirtualItem purchaseType = (PurchaseWithVirtualItem)realVirtualItem.PurchaseType;
-		int moreLifeCost = (purchaseType).Amount;
+		int moreLifeCost = purchaseType.Amount;
 		
 		
 		// int.Parse throws if the stored value is missing or not a number.
