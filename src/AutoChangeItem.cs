@@ -28,13 +28,11 @@ public class AutoChangeItem : MonoBehaviour {
 			if (StoreInventory.GetItemBalance (currentBall) > -1) {			
 				// The path is "Avatar/" + id + "Pack", so "Ball2" loads "Avatar/Ball2Pack".
 				Sprite currentBallImage = Resources.Load<Sprite> ("Avatar/" + currentBall + "Pack");
-				GameObject desObject = gameObject;
 				gameObject.GetComponent<SpriteRenderer> ().sprite = currentBallImage;
-				Debug.Log ("currentBallImage.GetComponent<SpriteRenderer> ().sprite" + desObject.GetComponent<SpriteRenderer> ().sprite);
+				Debug.Log ("currentBallImage.GetComponent<SpriteRenderer> ().sprite" + gameObject.GetComponent<SpriteRenderer> ().sprite);
 			} else {
 				Sprite currentBallImage = Resources.Load<Sprite> ("Avatar/Ball0Pack");
-				GameObject desObject = gameObject;
-				desObject.GetComponent<SpriteRenderer> ().sprite = currentBallImage;
+				gameObject.GetComponent<SpriteRenderer> ().sprite = currentBallImage;
 			}
 		} else if (itemType == ItemType.BallDirection) {
 			string currentBall = PlayerPrefs.GetString ("SelectedBall");

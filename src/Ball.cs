@@ -100,9 +100,8 @@ public class Ball : MonoBehaviour {
 					// is below 3.
 					int n = Random.Range (0, 10);
 					if (n > 3) {
-						int c = 1;
 						if (objectPrefap != null) {
-							GameManager.BonusItem (objectPrefap, gameObject.transform.position, c);
+							GameManager.BonusItem (objectPrefap, gameObject.transform.position, 1);
 						}
 					}
 				}

@@ -15,7 +15,6 @@ public class MenuScreen : MonoBehaviour {
 		Debug.Log ("Using: " + PlayerPrefs.GetString ("SelectedCharacter"));
 			AdsController.ShowSmallBanner (AdsController.Provider.AdMod);
 
-		int deadCoutPlayerPrefs = PlayerPrefs.GetInt ("DEADCOUNT");
 		int deadCoutSessionPlayerPrefs = PlayerPrefs.GetInt ("DEADCOUNTSESSION");
 		Debug.Log ("+++++++++++++++++++++++++++++++++"+deadCoutSessionPlayerPrefs);
 		VirtualGood realVirtualItem1 = (VirtualGood)StoreInfo.GetItemByItemId("InterstitialAdShow");

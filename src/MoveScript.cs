@@ -162,8 +162,7 @@ public class MoveScript : MonoBehaviour
     }
     public void DeadSpeed()
     {
-        Vector2 groundSpeed = Vector2.zero;
-        speed = groundSpeed;
+        speed = Vector2.zero;
 
             
     }
