@@ -13,7 +13,7 @@ public class Ball : MonoBehaviour {
 	private Transform StartDirection;
 	private Transform UserDirection;
 	private bool isTapped;
-	private bool isCollised;
+	private bool isCollided;
 	private bool isFinishGoalGame;
 	private bool isScored;
 	private Rigidbody2D rigi;
@@ -52,13 +52,13 @@ public class Ball : MonoBehaviour {
 		// holds only until the first collision.
 		if (!isTapped) {
 			rigi.velocity = StartDirection.transform.right * speed;
-			isCollised = false;
+			isCollided = false;
 			// Passing the goal's x position without a tap counts as a miss, once, unless it scored.
 			if (!isFinishGoalGame && transform.position.x > Goal.transform.position.x) {
 				EndGoalGame ("miss");
 			}
 		} else {
-			if (!isCollised) {
+			if (!isCollided) {
 				rigi.velocity = UserDirection.transform.right * speed;
 			}
 		}
@@ -88,20 +88,20 @@ public class Ball : MonoBehaviour {
 			if (result == "goal") {
 				isScored = true;
 				goalGame.ResultGoalGame ("goal");
-				GameObject objectPrefaps = (GameObject)Resources.Load ("Prefaps/Coins/CoinBonus");
+				GameObject coinBonus = (GameObject)Resources.Load ("Prefaps/Coins/CoinBonus");
 				// A goal pays 7 to 11 coins.
-				int p = Random.Range (7, 12);
-				if (objectPrefaps != null) {
-					GameManager.BonusItem (objectPrefaps, gameObject.transform.position, p);
+				int coins = Random.Range (7, 12);
+				if (coinBonus != null) {
+					GameManager.BonusItem (coinBonus, gameObject.transform.position, coins);
 				}
 				if (PlayerPrefs.GetInt ("PLAYERHP") < 3) {
-					GameObject objectPrefap = (GameObject)Resources.Load ("Prefaps/HeartBonus");
+					GameObject heartBonus = (GameObject)Resources.Load ("Prefaps/HeartBonus");
 					// n above 3 is 6 chances in 10 for a heart. It is only offered while PLAYERHP
 					// is below 3.
 					int n = Random.Range (0, 10);
 					if (n > 3) {
-						if (objectPrefap != null) {
-							GameManager.BonusItem (objectPrefap, gameObject.transform.position, 1);
+						if (heartBonus != null) {
+							GameManager.BonusItem (heartBonus, gameObject.transform.position, 1);
 						}
 					}
 				}
@@ -111,7 +111,7 @@ public class Ball : MonoBehaviour {
 	}
 
 	void OnCollisionEnter2D(Collision2D collision){
-		isCollised = true;
+		isCollided = true;
 
 		if (collision.gameObject.tag == "Player") {
 			// Once the kick is over, touching the player moves the ball to layer 9.

@@ -200,8 +200,8 @@ public class GameController : MonoBehaviour
         // Splitting "GameLevel12" on "GameLevel" yields "" and "12". Only the numeric piece
         // parses, so gameLevel becomes 12. A scene name without a number leaves gameLevel
         // unchanged.
-        string[] stringSeparators = Regex.Split(StrGameLevel, "GameLevel");
-        foreach (string thisNumber in stringSeparators)
+        string[] levelNameParts = Regex.Split(StrGameLevel, "GameLevel");
+        foreach (string thisNumber in levelNameParts)
         {
             int valueInt;
             if (int.TryParse(thisNumber, out valueInt))
@@ -295,8 +295,8 @@ public class GameController : MonoBehaviour
 			KeyValueStorage.SetValue("USINGHAPPYSTAR","0");
 
 			if (Resources.Load("Prefaps/HappyStar") != null) {
-				GameObject HappyStartOb = (GameObject)Resources.Load ("Prefaps/HappyStar");
-				Instantiate (HappyStartOb, playerBehaviour.transform.position, transform.rotation);
+				GameObject happyStar = (GameObject)Resources.Load ("Prefaps/HappyStar");
+				Instantiate (happyStar, playerBehaviour.transform.position, transform.rotation);
 			}
 
             yield return new WaitForSeconds(1);

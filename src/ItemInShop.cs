@@ -140,9 +140,9 @@ public class ItemInShop : MonoBehaviour {
 	/// </summary>
 	private void DetailBoxShow(){
 		GameObject iconItemDetail = (GameObject)Resources.Load("Prefaps/DetailItemPopUp");
-		GameObject Profile = GameObject.Find ("CanvasShop");
+		GameObject canvasShop = GameObject.Find ("CanvasShop");
 		GameObject newDetailBox = GameObject.Instantiate(iconItemDetail, iconItemDetail.transform.position, iconItemDetail.transform.rotation);
-		newDetailBox.transform.SetParent(Profile.transform, false);
+		newDetailBox.transform.SetParent(canvasShop.transform, false);
 
 		newDetailBox.transform.Find("Box/BuyBtn").GetComponent<Button>().onClick.AddListener(delegate {
 			BuyItem();	

@@ -15,47 +15,47 @@ public class MenuScreen : MonoBehaviour {
 		Debug.Log ("Using: " + PlayerPrefs.GetString ("SelectedCharacter"));
 			AdsController.ShowSmallBanner (AdsController.Provider.AdMod);
 
-		int deadCoutSessionPlayerPrefs = PlayerPrefs.GetInt ("DEADCOUNTSESSION");
-		Debug.Log ("+++++++++++++++++++++++++++++++++"+deadCoutSessionPlayerPrefs);
-		VirtualGood realVirtualItem1 = (VirtualGood)StoreInfo.GetItemByItemId("InterstitialAdShow");
-		string interstitialAdShowJsonPreference = realVirtualItem1.Description;
+		int deadCountSession = PlayerPrefs.GetInt ("DEADCOUNTSESSION");
+		Debug.Log ("+++++++++++++++++++++++++++++++++"+deadCountSession);
+		VirtualGood interstitialAdShow = (VirtualGood)StoreInfo.GetItemByItemId("InterstitialAdShow");
+		string interstitialAdShowCounts = interstitialAdShow.Description;
 		// The description must split on "-" into at least five parts, because all five are indexed
 		// below.
-		string[] erAds = Regex.Split (interstitialAdShowJsonPreference, "-");
-		string ad0 = erAds [0];
-		string ad1 = erAds [1];
-		string ad2 = erAds [2]; 
-		string ad3 = erAds [3];
-		string ad4 = erAds [4];
+		string[] adCounts = Regex.Split (interstitialAdShowCounts, "-");
+		string ad0 = adCounts [0];
+		string ad1 = adCounts [1];
+		string ad2 = adCounts [2]; 
+		string ad3 = adCounts [3];
+		string ad4 = adCounts [4];
 
 
 		Debug.Log(";ad0="+ad0+";ad1="+ad1+";ad2="+ad2+";ad3="+ad3+";ad4="+ad4 );
 		// The session death count is compared as text with each part, so "3-6-9-12-15" shows an ad
 		// on the menu after death 3, 6, 9, 12 or 15. At most one interstitial is shown per Start.
-		if(((deadCoutSessionPlayerPrefs).ToString()==ad0))
+		if(deadCountSession.ToString()==ad0)
 		{
-			Debug.Log("deadCountSession="+deadCoutSessionPlayerPrefs+"|| Show ad0");
+			Debug.Log("deadCountSession="+deadCountSession+"|| Show ad0");
 			AdsController.ShowInterstitial(AdsController.Provider.ChartBoost, 0.3f, true);
 		}
-		else if(((deadCoutSessionPlayerPrefs).ToString()==ad1))
+		else if(deadCountSession.ToString()==ad1)
 		{
-			Debug.Log("deadCountSession="+deadCoutSessionPlayerPrefs+"|| Show ad1");
+			Debug.Log("deadCountSession="+deadCountSession+"|| Show ad1");
 			AdsController.ShowInterstitial(AdsController.Provider.ChartBoost, 0.3f, true);
 
 		}
-		else if(((deadCoutSessionPlayerPrefs).ToString()==ad2))
+		else if(deadCountSession.ToString()==ad2)
 		{
-			Debug.Log("deadCountSession="+deadCoutSessionPlayerPrefs+"|| Show ad2");
+			Debug.Log("deadCountSession="+deadCountSession+"|| Show ad2");
 			AdsController.ShowInterstitial(AdsController.Provider.ChartBoost, 0.3f, true);
 		}
-		else if(((deadCoutSessionPlayerPrefs).ToString()==ad3))
+		else if(deadCountSession.ToString()==ad3)
 		{
-			Debug.Log("deadCountSession="+deadCoutSessionPlayerPrefs+"|| Show ad3");
+			Debug.Log("deadCountSession="+deadCountSession+"|| Show ad3");
 			AdsController.ShowInterstitial(AdsController.Provider.ChartBoost, 0.3f, true);
 		}
-		else if(((deadCoutSessionPlayerPrefs).ToString()==ad4))
+		else if(deadCountSession.ToString()==ad4)
 		{
-			Debug.Log("deadCountSession="+deadCoutSessionPlayerPrefs+"|| Show ad4");
+			Debug.Log("deadCountSession="+deadCountSession+"|| Show ad4");
 			AdsController.ShowInterstitial(AdsController.Provider.ChartBoost, 0.3f, true);
 		}
 
@@ -81,10 +81,10 @@ public class MenuScreen : MonoBehaviour {
 			{
 				{ "UserAtMenuScene", "MenuScene" }
 			});
-		VirtualGood realVirtualItem2 = (VirtualGood)StoreInfo.GetItemByItemId ("OSChecker");
+		VirtualGood osChecker = (VirtualGood)StoreInfo.GetItemByItemId ("OSChecker");
 		// The label is only set when a scene object with this name exists.
 		if (GameObject.Find("OSChecker")!=null) {
-			GameObject.Find("OSChecker").GetComponent<Text>().text="RenneNo-"+ realVirtualItem2.Description;
+			GameObject.Find("OSChecker").GetComponent<Text>().text="RenneNo-"+ osChecker.Description;
 		}
 	}
 

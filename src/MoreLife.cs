@@ -37,8 +37,8 @@ public class MoreLife : MonoBehaviour {
 
 			// Yes buys a life and End gives up. Listeners are added in Start, which runs only
 			// once, so they are never added twice.
-			Button noBtn = transform.Find("WoodPalate/Yes").GetComponent<Button>();
-			noBtn.onClick.AddListener(() => {
+			Button yesBtn = transform.Find("WoodPalate/Yes").GetComponent<Button>();
+			yesBtn.onClick.AddListener(() => {
 				playerBehaviour.BuyLife();
 			});
 
@@ -52,8 +52,8 @@ public class MoreLife : MonoBehaviour {
 			int moreHPCost = purchaseType.Amount;
 
 			transform.Find("Group/Yes/HPCost").GetComponent<Text>().text=moreHPCost.ToString();
-			Button noBtn = transform.Find("Group/Yes").GetComponent<Button>();
-			noBtn.onClick.AddListener(() => {
+			Button yesBtn = transform.Find("Group/Yes").GetComponent<Button>();
+			yesBtn.onClick.AddListener(() => {
 				playerBehaviour.BuyHP();
 			});
 		}

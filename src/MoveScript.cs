@@ -57,15 +57,15 @@ public class MoveScript : MonoBehaviour
         {
             // X is offset within ±randomXDistance, Y only within ±half of randomYDistance. With
             // the defaults of 2, that is ±2 on x and ±1 on y.
-            float eRandomPosition = Random.Range(transform.position.x - randomXDistance, transform.position.x + randomXDistance);
-            this.transform.position = new Vector3(eRandomPosition, transform.position.y, transform.position.z);
+            float randomPosition = Random.Range(transform.position.x - randomXDistance, transform.position.x + randomXDistance);
+            this.transform.position = new Vector3(randomPosition, transform.position.y, transform.position.z);
 
         }
 
         if (randomPositionY)
         {
-            float eRandomPosition = Random.Range(transform.position.y - randomYDistance / 2, transform.position.y + randomYDistance / 2);
-            this.transform.position = new Vector3(transform.position.x, eRandomPosition, transform.position.z);
+            float randomPosition = Random.Range(transform.position.y - randomYDistance / 2, transform.position.y + randomYDistance / 2);
+            this.transform.position = new Vector3(transform.position.x, randomPosition, transform.position.z);
 
         }
         hasActive = false;

@@ -430,10 +430,10 @@ public class PlayerBehaviour : MonoBehaviour
 
 	public void GoalGameButton()
 	{
-		Ball GoalGameObject = FindObjectOfType(typeof(Ball)) as Ball;
-		if (GoalGameObject != null)
+		Ball ball = FindObjectOfType(typeof(Ball)) as Ball;
+		if (ball != null)
 		{
-			GoalGameObject.BallDown();
+			ball.BallDown();
 		}
 	}
 
@@ -473,18 +473,18 @@ public class PlayerBehaviour : MonoBehaviour
 			gameObject.GetComponent<Rigidbody2D>().isKinematic=true;
 			Time.timeScale = 0.5f;
 			cameraController.Zoom(3,4);
-			GameObject[] bgScrollingScripts = GameObject.FindGameObjectsWithTag ("Background");
-			foreach (var bgScrollingScript in bgScrollingScripts) {
-				bgScrollingScript.GetComponent<ScrollingScript>().SpeedPercent (0);
+			GameObject[] backgrounds = GameObject.FindGameObjectsWithTag ("Background");
+			foreach (var background in backgrounds) {
+				background.GetComponent<ScrollingScript>().SpeedPercent (0);
 			}
 			yield return new WaitForSeconds (0.5f);
 			cameraController.Shake (0.07f, 0.06f);
 			Time.timeScale = 1.0f;
 			yield return new WaitForSeconds (0.1f);
 			gameObject.GetComponent<Rigidbody2D>().isKinematic=false;
-			GoalGame GoalGameObject = FindObjectOfType(typeof(GoalGame)) as GoalGame;
+			GoalGame goalGame = FindObjectOfType(typeof(GoalGame)) as GoalGame;
 			// A GoalGame object must be in the scene here.
-			GoalGameObject.StartGoalGame(PlayerBallPos);
+			goalGame.StartGoalGame(PlayerBallPos);
 	}
 	
 	/// <summary>

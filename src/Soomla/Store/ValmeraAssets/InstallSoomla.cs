@@ -110,13 +110,13 @@ namespace Soomla.Store.ValmeraAssets
         {
             Debug.Log("onLoginStarted----provider:" + provider + "||autoLogin:" + autoLogin + "||payload:" + payload);
         }
-        public void onLoginFinished(UserProfile userProfileJson, bool autoLogin, string payload)
+        public void onLoginFinished(UserProfile userProfile, bool autoLogin, string payload)
         {
-            Debug.Log("onLoginFinished----userProfileJson:" + userProfileJson.Username + "||autoLogin:" + autoLogin + "||payload:" + payload);
+            Debug.Log("onLoginFinished----userProfile:" + userProfile.Username + "||autoLogin:" + autoLogin + "||payload:" + payload);
             // Only Google and Game Center logins get a greeting toast. Other providers only log.
-            if ((userProfileJson.Provider == Provider.GOOGLE) || (userProfileJson.Provider == Provider.GAME_CENTER))
+            if ((userProfile.Provider == Provider.GOOGLE) || (userProfile.Provider == Provider.GAME_CENTER))
             {
-                Sole.GlobalCanvas.Toast("Hi," + userProfileJson.Username + " .Successfully logged in");
+                Sole.GlobalCanvas.Toast("Hi," + userProfile.Username + " .Successfully logged in");
             }
         }
         public void onLoginCancelled(Provider provider, bool autoLogin, string payload)
