@@ -151,8 +151,8 @@ public class HealthScript : MonoBehaviour
 			isDead = true;
 			// MoveScript takes priority, and ScrollingScript is only stopped when MoveScript is
 			// absent.
-			if (RootParent.GetComponent<MoveScript>()){ RootParent.GetComponent<MoveScript>().DeadSpeed(); ;}
-			else if (RootParent.GetComponent<ScrollingScript>()){ RootParent.GetComponent<ScrollingScript>().DeadSpeed(); ;}
+			if (RootParent.GetComponent<MoveScript>()){ RootParent.GetComponent<MoveScript>().DeadSpeed();}
+			else if (RootParent.GetComponent<ScrollingScript>()){ RootParent.GetComponent<ScrollingScript>().DeadSpeed();}
 		
 
 			if (isEnemy)
